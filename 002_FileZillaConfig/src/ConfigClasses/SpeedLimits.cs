@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 using FileZillaConfig.Types;
 using FileZillaConfig.Helpers;
-using FileZillaConfig.Methods;
 
 namespace FileZillaConfig.ConfigClasses
 {

@@ -3,7 +3,6 @@ using System.Xml.Linq;
 using FileZillaConfig;
 using FileZillaConfig.Helpers;
 using FileZillaConfig.Types;
-using FileZillaConfig.Methods;
 
 namespace FileZillaConfig.ConfigClasses
 {
