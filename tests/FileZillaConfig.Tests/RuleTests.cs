@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Xml.Linq;
-using FileZillaConfig;
 using FileZillaConfig.ConfigClasses;
 using FileZillaConfig.Types;
 using Xunit;
