@@ -87,8 +87,8 @@ namespace FileZillaConfig
 
             _settings.Security.AllowIncoming = xmlTo<bool>("Allow Incoming FXP");
             _settings.Security.AllowOutgoing = xmlTo<bool>("Allow outgoing FXP");
-            _settings.Security.StrictIPFilterIncoming = xmlTo<bool>("No Strict In FXP");
-            _settings.Security.StrictIPFilterOutgoing = xmlTo<bool>("No Strict Out FXP");
+            _settings.Security.StrictIPFilterIncoming = !xmlTo<bool>("No Strict In FXP");
+            _settings.Security.StrictIPFilterOutgoing = !xmlTo<bool>("No Strict Out FXP");
 
             _settings.Miscellaneous.ShowPassInLog = xmlTo<bool>("Show Pass in Log");
             _settings.Miscellaneous.AllowSharedWrite = xmlTo<bool>("Allow shared write");
@@ -176,10 +176,9 @@ namespace FileZillaConfig
                     null
                 );
 
-                // user.Name is placed inside single quotes in the query, so this only finds the
-                // element when the constructor stored the attribute value unchanged in Name and
-                // that value holds no apostrophe.
-                currentXPath = "FileZillaServer/" + itemName + "s/" + itemName + "[@Name='" + user.Name + "']/Option";
+                // user.Name is placed in the query as a literal, so this only finds the element
+                // when the constructor stored the attribute value unchanged in Name.
+                currentXPath = "FileZillaServer/" + itemName + "s/" + itemName + "[@Name=" + xPathLiteral(user.Name) + "]/Option";
                 String name = "Name";
 
                 // Eine XML einlese Methode für FTP-Password, FTP-Group
@@ -246,9 +245,8 @@ namespace FileZillaConfig
                 foreach (XElement permission in permissions)
                 {
                     Folder folder = new Folder(permission.Attribute("Dir").Value);
-                    // The folder path goes inside single quotes, so a Dir that contains an
-                    // apostrophe selects nothing and the next xmlTo call throws.
-                    currentXPath = xPath + "/../Permissions/Permission[@Dir='" + folder.Path + "']/Option";
+                    // The folder path goes into the query as a literal.
+                    currentXPath = xPath + "/../Permissions/Permission[@Dir=" + xPathLiteral(folder.Path) + "]/Option";
                     // Folder options use the "Name" attribute, while server settings use the
                     // lowercase default "name".
                     folder.Autocreate = xmlTo<bool>("AutoCreate", "Name");
@@ -264,7 +262,7 @@ namespace FileZillaConfig
                             permissions_int += (int)Enum.Parse(typeof(Permission), permisssionenum.ToString());
                     folder.Permissions = (Permission)permissions_int;
                     
-                    IEnumerable<XElement> aliases = xdoc.XPathSelectElements(xPath + "/../Permissions/Permission[@Dir='" + folder.Path + "']/Aliases/Alias");
+                    IEnumerable<XElement> aliases = xdoc.XPathSelectElements(xPath + "/../Permissions/Permission[@Dir=" + xPathLiteral(folder.Path) + "]/Aliases/Alias");
                     foreach (XElement alias in aliases)
                         folder.Aliases.Add(alias.Value);
 
@@ -349,6 +347,15 @@ namespace FileZillaConfig
                     return (T)Convert.ChangeType(value, typeof(T));
             }
             return default(T);
+        }
+
+        private static String xPathLiteral(String value)
+        {
+            // XPath 1.0 has no escape inside a literal, so a value with an apostrophe is joined
+            // from parts with concat().
+            if (!value.Contains("'"))
+                return "'" + value + "'";
+            return "concat('" + value.Replace("'", "', \"'\", '") + "')";
         }
     }
 }

@@ -6,8 +6,8 @@ namespace FileZillaConfig.ConfigClasses
     public class Security
     {
         /// <summary>
-        /// Plain flags. ServerSettings writes the strict-filter flags under option names that begin
-        /// with "No Strict".
+        /// Plain flags. ServerSettings writes the strict-filter flags negated, under option names
+        /// that begin with "No Strict".
         /// </summary>
         bool _allowIncoming;
         bool _allowOutgoing;

@@ -396,8 +396,8 @@ namespace FileZillaConfig.ConfigClasses
 
             root.Add(newItem("Allow Incoming FXP", _security.AllowIncoming));
             root.Add(newItem("Allow outgoing FXP", _security.AllowOutgoing));
-            root.Add(newItem("No Strict In FXP", _security.StrictIPFilterIncoming));
-            root.Add(newItem("No Strict Out FXP", _security.StrictIPFilterOutgoing));
+            root.Add(newItem("No Strict In FXP", !_security.StrictIPFilterIncoming));
+            root.Add(newItem("No Strict Out FXP", !_security.StrictIPFilterOutgoing));
 
             root.Add(newItem("Show Pass in Log", _misc.ShowPassInLog));
             root.Add(newItem("Allow shared write", _misc.AllowSharedWrite));
