@@ -19,7 +19,6 @@ namespace FileZillaConfig
         /// separator.
         /// </summary>
         public FileZillaManager(String FileZillaDir = @"C:\Program Files (x86)\FileZilla Server\")
-            : base()
         {
             _serverPath = FileZillaDir.TrimEnd('\\');
 
@@ -35,12 +34,9 @@ namespace FileZillaConfig
         /// </summary>
         public void LoadConfig()
         {
-            XDocument xml = new XDocument();
-
             if (File.Exists(_serverPath + @"\FileZilla Server.xml"))
             {
-                xml = new XDocument();
-                xml = XDocument.Load(_serverPath + @"\FileZilla Server.xml");
+                XDocument xml = XDocument.Load(_serverPath + @"\FileZilla Server.xml");
 
                 _setConfigFromXML(xml);
             }
