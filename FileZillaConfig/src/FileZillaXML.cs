@@ -41,22 +41,22 @@ namespace FileZillaConfig
             XElement fileZillaServerElement = new XElement("FileZillaServer");
 
             // Create Elements from User, Group, Settings Objects
-            XElement userElement = _settings.getXML();
-            XElement groupElement = new XElement("Users");
+            XElement settingsElement = _settings.getXML();
+            XElement usersElement = new XElement("Users");
             foreach (User user in _users)
             {
-                groupElement.Add(user.getXML());
+                usersElement.Add(user.getXML());
             }
-            XElement settingsElement = new XElement("Groups");
+            XElement groupsElement = new XElement("Groups");
             foreach (Group group in _groups)
             {
-                settingsElement.Add(group.getXML());
+                groupsElement.Add(group.getXML());
             }
 
             // Construct Nodes
-            fileZillaServerElement.Add(groupElement);
+            fileZillaServerElement.Add(usersElement);
+            fileZillaServerElement.Add(groupsElement);
             fileZillaServerElement.Add(settingsElement);
-            fileZillaServerElement.Add(userElement);
             doc.Add(fileZillaServerElement);
             return doc;
         }
@@ -171,7 +171,7 @@ namespace FileZillaConfig
                     false, 
                     BindingFlags.CreateInstance,
                     null,
-                    new dynamic[]{ (string)xmluser.Attribute("Name").Value },
+                    new dynamic[]{ xmluser.Attribute("Name").Value },
                     null,
                     null
                 );
@@ -257,9 +257,9 @@ namespace FileZillaConfig
                     // Each Permission member is read as an option of the same name, and the values
                     // that are set are added up. This only gives a valid flag set if every member
                     // is a distinct single bit. For example, members with values 1 and 4 give 5.
-                    foreach (Permission permisssionenum in permissionarray)
-                        if(xmlTo<bool>(permisssionenum.ToString(), "Name"))
-                            permissions_int += (int)Enum.Parse(typeof(Permission), permisssionenum.ToString());
+                    foreach (Permission flag in permissionarray)
+                        if(xmlTo<bool>(flag.ToString(), "Name"))
+                            permissions_int += (int)flag;
                     folder.Permissions = (Permission)permissions_int;
                     
                     IEnumerable<XElement> aliases = xdoc.XPathSelectElements(xPath + "/../Permissions/Permission[@Dir=" + xPathLiteral(folder.Path) + "]/Aliases/Alias");
@@ -276,18 +276,18 @@ namespace FileZillaConfig
         private List<LimitCriteria> getXMLRule(string path)
         {
             // An empty match gives an empty list, not null.
-            IEnumerable<XElement> rule = xdoc.XPathSelectElements(path);
-            List<LimitCriteria> rulen = new List<LimitCriteria>();
+            IEnumerable<XElement> ruleElements = xdoc.XPathSelectElements(path);
+            List<LimitCriteria> rules = new List<LimitCriteria>();
 
-            LimitCriteria today;
-            foreach (XElement singleRule in rule)
+            LimitCriteria rule;
+            foreach (XElement singleRule in ruleElements)
             {
-                today = new LimitCriteria();
-                today.Speed = Convert.ToInt32(singleRule.Attribute("Speed").Value);
+                rule = new LimitCriteria();
+                rule.Speed = Convert.ToInt32(singleRule.Attribute("Speed").Value);
                 // Every rule needs a Days element, which holds the WeekDays flags as an integer.
                 // Date, From and To are optional, and a rule without them keeps the default values
                 // of those properties.
-                today.WeekDays = (WeekDays)Convert.ToInt32(singleRule.XPathSelectElement("./Days").Value);
+                rule.WeekDays = (WeekDays)Convert.ToInt32(singleRule.XPathSelectElement("./Days").Value);
 
                 if (singleRule.XPathSelectElement("./Date") != null)
                 {
@@ -296,7 +296,7 @@ namespace FileZillaConfig
                     int day = Convert.ToInt32(singleRule.XPathSelectElement("./Date").Attribute("Day").Value);
                     // Values outside the calendar range, such as month 13, make the DateTime
                     // constructor throw.
-                    today.Date = new DateTime(year, month, day);
+                    rule.Date = new DateTime(year, month, day);
                 }
 
                 if (singleRule.XPathSelectElement("./From") != null)
@@ -304,7 +304,7 @@ namespace FileZillaConfig
                     int hour = Convert.ToInt32(singleRule.XPathSelectElement("./From").Attribute("Hour").Value);
                     int minute = Convert.ToInt32(singleRule.XPathSelectElement("./From").Attribute("Minute").Value);
                     int second = Convert.ToInt32(singleRule.XPathSelectElement("./From").Attribute("Second").Value);
-                    today.FromTime = new TimeSpan(hour, minute, second);
+                    rule.FromTime = new TimeSpan(hour, minute, second);
                 }
 
                 if (singleRule.XPathSelectElement("./To") != null)
@@ -312,13 +312,13 @@ namespace FileZillaConfig
                     int hour = Convert.ToInt32(singleRule.XPathSelectElement("./To").Attribute("Hour").Value);
                     int minute = Convert.ToInt32(singleRule.XPathSelectElement("./To").Attribute("Minute").Value);
                     int second = Convert.ToInt32(singleRule.XPathSelectElement("./To").Attribute("Second").Value);
-                    today.ToTime = new TimeSpan(hour, minute, second);
+                    rule.ToTime = new TimeSpan(hour, minute, second);
                 }
 
-                rulen.Add(today);
+                rules.Add(rule);
             }
 
-            return rulen;
+            return rules;
         }
 
         /// <summary>
