@@ -42,12 +42,12 @@ namespace FileZillaConfig.ConfigClasses
         {
             // Every folder whose path differs is cleared, so at most the matching folders are
             // home; an unknown path leaves none marked as home.
-            foreach (Folder i in _list)
+            foreach (Folder folder in _list)
             {
-                if (i.Path != path)
-                    i.IsHome = false;
+                if (folder.Path != path)
+                    folder.IsHome = false;
                 else
-                    i.IsHome = true;
+                    folder.IsHome = true;
             }
         }
 
